@@ -13,6 +13,7 @@ using System.Threading.Tasks;
 using WatsonWebserver;
 using WatsonWebserver.Core;
 using WatsonWebserver.Extensions.HostBuilderExtension;
+using HostBuilder = WatsonWebserver.Extensions.HostBuilderExtension.HostBuilder;
 
 namespace Brarovo.Front.Api.LightningConfigManager.Web.BackgroundServices
 {

@@ -1,0 +1,7 @@
+namespace Brarovo.Front.Api.LightningConfigManager.Interfaces
+{
+    public interface ICloudApiService
+    {
+        string CallWeb(string apiRoute);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Brarovo.Front.Api.LightningConfigManager.Interfaces
+{
+    public interface IFileService
+    {
+        void SaveToFile(byte[] data, string filePath);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Brarovo.Front.Api.LightningConfigManager.Interfaces
+{
+    public interface IImageDownloadService
+    {
+        byte[] DownloadImage(string url);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Brarovo.Front.Api.LightningConfigManager.Interfaces
+{
+    public interface IMyCommandHandler<in TRequest>
+    {
+        void Handle(TRequest request);
+    }
+}

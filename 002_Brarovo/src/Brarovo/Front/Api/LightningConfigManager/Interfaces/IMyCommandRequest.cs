@@ -1,0 +1,6 @@
+namespace Brarovo.Front.Api.LightningConfigManager.Interfaces
+{
+    public interface IMyCommandRequest
+    {
+    }
+}
