@@ -9,11 +9,6 @@ using WatsonWebserver.Core;
 
 namespace WatsonWebserver
 {
-    public class WebserverEvents
-    {
-        public Action<string> Logger { get; set; }
-    }
-
     public class Webserver : IDisposable
     {
         private class Route
