@@ -163,6 +163,8 @@ public class PluginFixture : IDisposable
 
     public string Get(string path) => Send(HttpMethod.Get, path).Content.ReadAsStringAsync().Result;
 
+    public string Post(string path) => Send(HttpMethod.Post, path).Content.ReadAsStringAsync().Result;
+
     /// <summary>
     /// Waits until the job with this external id (or the first job) has ended, and answers its JSON.
     /// </summary>
@@ -180,7 +182,7 @@ public class PluginFixture : IDisposable
 
     public Guid QueueUpdate()
     {
-        return Guid.Parse(Send(HttpMethod.Post, "/api/update/").Content.ReadAsStringAsync().Result);
+        return Guid.Parse(Post("/api/update/"));
     }
 
     public static bool WaitUntil(Func<bool> condition, int seconds = 15)

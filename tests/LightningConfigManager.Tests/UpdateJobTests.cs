@@ -27,7 +27,7 @@ public class UpdateJobTests
         var given = Guid.NewGuid();
 
         Assert.NotEqual(Guid.Empty, _f.QueueUpdate());
-        Assert.Equal(given.ToString("D"), _f.Send(HttpMethod.Post, $"/api/update/{given}").Content.ReadAsStringAsync().Result);
+        Assert.Equal(given.ToString("D"), _f.Post($"/api/update/{given}"));
         Assert.Equal(HttpStatusCode.BadRequest, _f.Send(HttpMethod.Post, "/api/update/not-a-guid").StatusCode);
     }
 
@@ -71,9 +71,8 @@ public class UpdateJobTests
         var guid = _f.QueueUpdate();
         _f.WaitForJob(guid);
 
-        var response = _f.Send(HttpMethod.Get, $"/api/ConfigurationJob/{guid}");
-        var job = JsonDocument.Parse(response.Content.ReadAsStringAsync().Result).RootElement;
-        Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+        Assert.Equal(HttpStatusCode.OK, _f.Send(HttpMethod.Get, $"/api/ConfigurationJob/{guid}").StatusCode);
+        var job = JsonDocument.Parse(_f.Get($"/api/ConfigurationJob/{guid}")).RootElement;
         Assert.Equal(3, job.GetProperty("Status").GetProperty("JobStatus").GetInt32());
         Assert.Equal(error, job.GetProperty("ErrorInfo").GetProperty("ErrorType").GetString());
         Assert.Equal(new[] { "1.zip" }, Directory.GetFiles(_f.ArtifactsDirectory).Select(Path.GetFileName));
