@@ -1,16 +1,10 @@
-// Stands in for WatsonWebserver.Core.HttpMethod: the request methods the routes are mapped by.
+// Stands in for WatsonWebserver.Core.HttpMethod: the request methods the routes are mapped by;
+// a request of another method goes to the default route.
 namespace WatsonWebserver.Core
 {
     public enum HttpMethod
     {
         GET,
-        HEAD,
-        PUT,
-        POST,
-        DELETE,
-        PATCH,
-        OPTIONS,
-        TRACE,
-        CONNECT
+        POST
     }
 }

@@ -35,11 +35,6 @@ namespace WatsonWebserver
         public WebserverSettings Settings { get; }
         public WebserverEvents Events { get; } = new WebserverEvents();
 
-        public bool IsListening
-        {
-            get { lock (_sync) { return _listener != null && _listener.IsListening; } }
-        }
-
         internal void AddStaticRoute(HttpMethod method, string path, Func<HttpContextBase, Task> handler)
         {
             _staticRoutes.Add(new Route { Method = method, Path = path, Handler = handler });
