@@ -51,6 +51,16 @@ public class ReportTests
     }
 
     [Fact]
+    public void Failed_job_report_that_could_not_be_pushed_is_not_marked_sent()
+    {
+        using var plugin = _f.Start(("ReportPushBaseUrl", $"http://127.0.0.1:{PluginFixture.FreePort()}"));
+        var guid = _f.WaitForJob().GetProperty("ExternalJobId").GetGuid();
+
+        Assert.True(PluginFixture.WaitUntil(() => _f.PluginLog.Contains("Error occurred while sending report")));
+        Assert.False(_f.WaitForJob(guid).GetProperty("IsReportSent").GetBoolean());
+    }
+
+    [Fact]
     public void Completed_job_report_is_pushed_once_after_the_wait_with_the_terminals_reports()
     {
         _f.ServeLayouts(5);

@@ -5,6 +5,10 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text.Json;
+using Brarovo.Front.Api.LightningConfigManager.Implementation.Services;
+using Brarovo.Front.Api.LightningConfigManager.UseCases.Options;
+using Microsoft.Extensions.Logging.Abstractions;
+using Microsoft.Extensions.Options;
 using Xunit;
 
 namespace LightningConfigManager.Tests;
@@ -51,6 +55,19 @@ public class UpdateJobTests
             zip.Entries.Select(e => e.FullName).OrderBy(n => n, StringComparer.Ordinal));
         Assert.False(Directory.Exists(Path.Combine(Path.GetTempPath(), $"ConfigurationJobHandler_{guid:N}")));
         Assert.Equal(HttpStatusCode.NotFound, _f.Send(HttpMethod.Get, $"/api/ConfigurationJob/{Guid.NewGuid()}").StatusCode);
+    }
+
+    [Fact]
+    public void Created_artifact_answers_the_length_of_the_finished_zip()
+    {
+        var source = Directory.CreateTempSubdirectory("source");
+        File.WriteAllText(Path.Combine(source.FullName, "Codes.xml"), "<Layout revision=\"7\" />");
+        var service = new ArtifactService(NullLogger<ArtifactService>.Instance,
+            Options.Create(new ArtifactsServiceOptions { ArtifactsDirectory = Directory.CreateTempSubdirectory("artifacts") }));
+
+        var artifact = service.CreateArtifactFromSource(source, 7);
+
+        Assert.Equal(new FileInfo(artifact.FullName).Length, artifact.Length);
     }
 
     [Theory]

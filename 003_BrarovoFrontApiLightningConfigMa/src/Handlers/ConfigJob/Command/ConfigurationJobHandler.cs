@@ -68,8 +68,8 @@ namespace Brarovo.Front.Api.LightningConfigManager.UseCases.Handlers.ConfigJob.C
         }
 
         /// <summary>
-        /// Failures inside the try block never propagate. The job is marked as errored, the
-        /// processed event is still raised, and a warning is logged.
+        /// Failures inside the try block never propagate. The job is marked as errored and saved,
+        /// the processed event is still raised, and a warning is logged.
         /// </summary>
         public void Handle(ConfigurationJobRequest request)
         {
@@ -140,8 +140,6 @@ namespace Brarovo.Front.Api.LightningConfigManager.UseCases.Handlers.ConfigJob.C
                     jobEntity.SetError(error);
                 }
 
-                // The job is saved only on the normal path; the catch block changes the job state
-                // and raises the event without saving it.
                 _repository.Update(jobEntity);
 
                 InvokeConfigurationProcessedEvent(jobEntity);
@@ -149,6 +147,7 @@ namespace Brarovo.Front.Api.LightningConfigManager.UseCases.Handlers.ConfigJob.C
             catch (Exception ex)
             {
                 jobEntity.SetError(ex);
+                _repository.Update(jobEntity);
                 InvokeConfigurationProcessedEvent(jobEntity);
 
                 _logger.LogWarning(ex, "Error processing job {0}", externalJobId.ToString("D"));

@@ -10,8 +10,8 @@ using Brarovo.Front.Api.LightningConfigManager.UseCases.Handlers.PushReport.Even
 namespace Brarovo.Front.Api.LightningConfigManager.UseCases.Handlers.PushReport.Command;
 
 /// <summary>
-/// Handles an error-report event by looking up the job by external id, marking it sent and pushing
-/// it as indented JSON.
+/// Handles an error-report event by looking up the job by external id, pushing it as indented JSON,
+/// then marking it sent.
 /// </summary>
 public class ErrorReportPushHandler : IMyEventHandler<ErrorReportPushProcessed>
 {
@@ -40,15 +40,15 @@ public class ErrorReportPushHandler : IMyEventHandler<ErrorReportPushProcessed>
 
             var configToPush = new JobDto<Guid, ConfigurationJob>(report.ExternalJobId, report);
 
-            // The job is marked sent and saved before the push, so a failed send still leaves it
-            // recorded as sent.
-            SetSendStatus(report);
-            
             // Wait blocks until the send finishes and wraps its failures in an AggregateException.
             _reportPushService.SendReport(JsonSerializer.Serialize(configToPush, new JsonSerializerOptions()
             {
                 WriteIndented = true
             })).Wait();
+
+            // Runs only after the send completes without error, so a failed push leaves the job
+            // unmarked.
+            SetSendStatus(report);
         }
         catch (AggregateException ae)
         {

@@ -83,11 +83,12 @@ namespace Brarovo.Front.Api.LightningConfigManager.Implementation.Services
                 }
 
                 _logger.LogDebug("Zip created successfully at {0}", artifactFileInfo.FullName);
-                // Refresh reloads the length and timestamps, which were cached as "not existing"
-                // before the write started.
-                artifactFileInfo.Refresh();
-                return artifactFileInfo;
             }
+
+            // Refresh reloads the length and timestamps, which were cached as "not existing"
+            // before the write started; it runs once the archive and its stream are closed.
+            artifactFileInfo.Refresh();
+            return artifactFileInfo;
         }
 
         public FileInfo GetLastArtifact()

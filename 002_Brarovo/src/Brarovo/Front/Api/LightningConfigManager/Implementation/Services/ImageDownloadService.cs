@@ -29,7 +29,7 @@ namespace Brarovo.Front.Api.LightningConfigManager.Implementation.Services
             try
             {
                 _logger.LogTrace("Try to download for {0}", url);
-                var response = _httpClient.GetAsync(url).Result;
+                using var response = _httpClient.GetAsync(url).Result;
                 response.EnsureSuccessStatusCode();
                 using var imageStream = response.Content.ReadAsStreamAsync().Result;
                 using var memoryStream = new MemoryStream();

@@ -47,8 +47,8 @@ namespace Brarovo.Front.Api.LightningConfigManager.Implementation.Services
         }
 
         /// <summary>
-        /// Errors are logged and swallowed, and a non-success status is not treated as an error, so
-        /// callers never learn whether delivery failed.
+        /// Errors, a non-success status included, are logged and rethrown, so callers learn that
+        /// delivery failed.
         /// </summary>
         public async Task SendReport(string data)
         {
@@ -63,10 +63,12 @@ namespace Brarovo.Front.Api.LightningConfigManager.Implementation.Services
 
                 var responseString = await response.Content.ReadAsStringAsync();
                 _logger.LogInformation("Received response: {Response}", responseString);
+                response.EnsureSuccessStatusCode();
             }
             catch (Exception e)
             {
                 _logger.LogError(e, "Error occurred while sending report: {Message}", e.Message);
+                throw;
             }
         }
     }
