@@ -75,7 +75,7 @@ namespace Brarovo.Front.Api.LightningConfigManager.Web
             // The token is read once when the client is configured, so a token change needs a
             // restart. With a null Token the header value is just "Bearer ".
             sc.AddHttpClient<IReportPushService, ReportPushService>(
-                "ReportClient",
+                HttpClientNaming.ReportClient,
                 client =>
                 {
                     client.DefaultRequestHeaders.Add(
@@ -84,7 +84,7 @@ namespace Brarovo.Front.Api.LightningConfigManager.Web
                     );
                 }
             );
-            sc.AddHttpClient<IImageDownloadService, ImageDownloadService>("ImageClient");
+            sc.AddHttpClient<IImageDownloadService, ImageDownloadService>(HttpClientNaming.ImageClient);
 
             // Handlers are scoped, so the code that resolves them must create a scope first;
             // resolving them from the root provider would fail under scope validation.

@@ -54,24 +54,21 @@ namespace Brarovo.Front.Api.LightningConfigManager.Implementation.Services
         {
             //URI for getting Button Layout
             _logger.LogInformation("Getting layouts for Buttons...");
-            const string url = "/api/internal/lposmanager/client/buttons";
-            return FetchAndParseXml(url);
+            return FetchAndParseXml(BraratroApiUrls.Buttons);
         }
 
         private (byte[] ByteResult, XmlDocument Xml) GetCodes()
         {
             //URI for getting Barcode Layout
             _logger.LogInformation("Getting layouts for Codes...");
-            const string url = "/api/internal/lposmanager/client/codes";
-            return FetchAndParseXml(url);
+            return FetchAndParseXml(BraratroApiUrls.Codes);
         }
 
         private (byte[] ByteResult, XmlDocument Xml) GetScreens()
         {
             //URI for getting Screens Layout
             _logger.LogInformation("Getting layouts for Screens...");
-            const string url = "/api/internal/lposmanager/client/screens";
-            return FetchAndParseXml(url);
+            return FetchAndParseXml(BraratroApiUrls.Screens);
         }
 
         private (byte[] ByteResult, XmlDocument Xml) FetchAndParseXml(string url)
