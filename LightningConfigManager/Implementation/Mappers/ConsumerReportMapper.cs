@@ -39,7 +39,7 @@ namespace Brarovo.Front.Api.LightningConfigManager.Implementation.Mappers
             // would otherwise reject as unreachable. BitmapParsingException and
             // FilepathParsingException derive from UrlParsingException and get its advice. A null
             // Exception falls to the discard arm.
-            var message = jobErrorInfo.Exception switch
+            return jobErrorInfo.Exception switch
             {
                 ArtifactNotFoundException _ => "Проверьте правильность пути к файлу архива с конфигурацией или его наличие в системе.",
                 ConfigurationDataNotFoundException _ => "Убедитесь, что данные конфигурации доступны и правильно загружены.",
@@ -54,7 +54,6 @@ namespace Brarovo.Front.Api.LightningConfigManager.Implementation.Mappers
                 ImageDownloadException _ => "Убедитесь в доступности изображений и попробуйте загрузить их снова.",
                 _ => "Для решения этой ошибки обратитесь к технической поддержке."
             };
-            return message;
         }
 
         /// <summary>
@@ -70,7 +69,7 @@ namespace Brarovo.Front.Api.LightningConfigManager.Implementation.Mappers
 
             // The same ordering rule applies: RevisionParsingException sits above its base
             // UrlParsingException, and a null Exception gets "unknown error".
-            var message = jobErrorInfo.Exception switch
+            return jobErrorInfo.Exception switch
             {
                 ArtifactNotFoundException _ => "Файл архива не найден.",
                 ConfigurationDataNotFoundException _ => "Данные конфигурации не найдены.",
@@ -85,7 +84,6 @@ namespace Brarovo.Front.Api.LightningConfigManager.Implementation.Mappers
                 ImageDownloadException _ => "Ошибка при скачивании картинок.",
                 _ => "Неизвестная ошибка."
             };
-            return message;
         }
 
         /// <summary>
