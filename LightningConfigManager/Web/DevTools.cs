@@ -50,7 +50,7 @@ namespace Brarovo.Front.Api.LightningConfigManager.Web
             // An empty or whitespace message cancels the simulation. Otherwise the text is raised
             // as the same external notification name the plugin listens for, so it drives the real
             // handling path.
-            var del = obj.Item1.ShowKeyboard("Введите послание.",
+            var message = obj.Item1.ShowKeyboard("Введите послание.",
                 "Alive",
                 false,
                 int.MaxValue,
@@ -58,9 +58,9 @@ namespace Brarovo.Front.Api.LightningConfigManager.Web
                 false,
                 null, null);
 
-            if (!string.IsNullOrWhiteSpace(del))
+            if (!string.IsNullOrWhiteSpace(message))
             {
-                Os.InvokeExternalNotification("CloudApiConnectionStatus", del);
+                Os.InvokeExternalNotification("CloudApiConnectionStatus", message);
             }
         }
 

@@ -103,8 +103,8 @@ namespace Brarovo.Front.Api.LightningConfigManager.Implementation.Services
 
             // The match is a substring test, so revision 12 can also pick "112.zip" or "120.zip"
             // if that file comes first in the listing.
-            var lastArtifact = _artifactsDirectory.GetFiles().Where(ax => ax.Extension == ".zip")
-                .FirstOrDefault(ax => ax.Name.Contains(revision.ToString()));
+            var lastArtifact = _artifactsDirectory.GetFiles().Where(file => file.Extension == ".zip")
+                .FirstOrDefault(file => file.Name.Contains(revision.ToString()));
 
             if (lastArtifact == null)
             {
@@ -116,7 +116,7 @@ namespace Brarovo.Front.Api.LightningConfigManager.Implementation.Services
 
         public int GetLastArtifactRevision()
         {
-            var files = _artifactsDirectory.GetFiles().Where(ax => ax.Extension == ".zip").ToList();
+            var files = _artifactsDirectory.GetFiles().Where(file => file.Extension == ".zip").ToList();
 
             if (files.Count == 0)
             {
@@ -124,9 +124,9 @@ namespace Brarovo.Front.Api.LightningConfigManager.Implementation.Services
             }
             // Only the first run of digits in a name counts, e.g. "106367.zip" gives 106367; a zip
             // name with no digits makes int.Parse throw.
-            var nums = files.Select(ax => int.Parse(Regex.Match(ax.Name, @"\d+").Value)).ToList();
+            var numbers = files.Select(file => int.Parse(Regex.Match(file.Name, @"\d+").Value)).ToList();
 
-            return nums.OrderByDescending(bx => bx).ToList().FirstOrDefault();
+            return numbers.OrderByDescending(number => number).ToList().FirstOrDefault();
         }
     }
 }

@@ -13,7 +13,7 @@ namespace Brarovo.Front.Api.LightningConfigManager.UseCases.Exceptions
         {
         }
 
-        public ConfigurationJobNotFound(int requestRevisionNumberContextId) : base($"Could not found jov by revision {requestRevisionNumberContextId}")
+        public ConfigurationJobNotFound(int revisionNumber) : base($"Could not found jov by revision {revisionNumber}")
         {
 
         }

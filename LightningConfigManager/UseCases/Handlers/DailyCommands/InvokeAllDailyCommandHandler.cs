@@ -50,8 +50,8 @@ public class InvokeAllDailyCommandHandler: IMyEventHandler<InvokeAllDailyCommand
         try
         {
             using var scope = _serviceScopeFactory.CreateScope();
-            var mapper = scope.ServiceProvider.GetRequiredService<IMyCommandHandler<TCommandRequest>>();
-            mapper.Handle(e);
+            var handler = scope.ServiceProvider.GetRequiredService<IMyCommandHandler<TCommandRequest>>();
+            handler.Handle(e);
         }
         catch (Exception ex)
         {

@@ -39,7 +39,7 @@ namespace Brarovo.Front.Api.LightningConfigManager.UseCases.Handlers.ConfigJob.C
 
         public ConfigurationJobHandler(
             ILogger<ConfigurationJobHandler> logger,
-            IOptions<ConfigurationJobHandlerOptions> resolverOptions,
+            IOptions<ConfigurationJobHandlerOptions> options,
             ICloudDataService cloudDataService,
             IFileService fileService,
             IConfigurationDataParser configurationDataParser,
@@ -59,12 +59,12 @@ namespace Brarovo.Front.Api.LightningConfigManager.UseCases.Handlers.ConfigJob.C
             _configurationEventHandler = configurationEventHandler;
             _artifactEventPublisher = artifactEventPublisher;
 
-            if (resolverOptions is null)
+            if (options is null)
             {
-                throw new ArgumentNullException(nameof(resolverOptions));
+                throw new ArgumentNullException(nameof(options));
             }
-            this._tempDirectory = resolverOptions.Value.TempDirectory;
-            this._imageSubDirectoryName = resolverOptions.Value.ImageSubDirectory;
+            this._tempDirectory = options.Value.TempDirectory;
+            this._imageSubDirectoryName = options.Value.ImageSubDirectory;
         }
 
         /// <summary>
